@@ -52,8 +52,7 @@ public class SaveTOPNG : MonoBehaviour {
             }
             if (RandomID) {
                 Name1 = Name + UnityEngine.Random.Range(0, 255);
-            }
-            if (AddcurId) {
+            } else if (AddcurId) {
                 // For example, Name "shot" with curId 3 gives "shot (3).png".
                 Name1 = Name + " (" + curId + ")";
             } else {
@@ -68,8 +67,7 @@ public class SaveTOPNG : MonoBehaviour {
         } else {
             if (RandomID) {
                 Name1 = Name + UnityEngine.Random.Range(0, 255);
-            }
-            if (AddcurId) {
+            } else if (AddcurId) {
                 Name1 = Name + " (" + curId + ")";
             } else {
                 Name1 = Name;

@@ -107,7 +107,7 @@ public class SpawnThe : MonoBehaviour
     }
 
     [PunRPC]
-    void SpawnOnAll2(int id, PhotonPlayer parent, int ide)
+    void SpawnOnAll2(int id, PhotonPlayer parent)
     {
         GameObject Spawner = (GameObject)Instantiate(ObjectsBase[id], transform.position, transform.rotation);
         Debug.Log("Error spawn");

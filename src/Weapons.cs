@@ -299,9 +299,9 @@ public class Weapons : MonoBehaviour
                 int InAmmo = s.MaxAmmo;
                 if (MaxAmmo >= howMuch)
                 {
-                    int Differ = MaxAmmo - s.AmmoIn;
+                    int Differ = InAmmo - s.AmmoIn;
                     howMuch -= Differ;
-                    s.AmmoIn = MaxAmmo;
+                    s.AmmoIn = InAmmo;
                 }
                 s.AmmoHas += howMuch;
                 if (s.AmmoHas > MaxAmmo)

@@ -1,0 +1,7 @@
+[System.Serializable]
+public class WeaponInfo
+{
+    public string Name;
+    public int Ammo;
+    public int HasAmmo;
+}
