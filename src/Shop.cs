@@ -31,6 +31,7 @@ public class Shop : MonoBehaviour
 
     void OnDestroy()
     {
+        AndroidInAppPurchaseManager.ActionProductPurchased -= OnProductPurchased;
         AdBuddizRewardedVideoManager.didComplete -= DidComplete;
         AdBuddizRewardedVideoManager.didFail -= DidFail;
         AndroidAdMobController.didComplete -= AdmobInferstialOpened;
