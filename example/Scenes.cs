@@ -58,6 +58,17 @@ public static class Scenes
         Add<NativeController>("NativeController").Sprite = new Texture2D(64, 64);
     }
 
+    /// <summary>One text per language of the label's Langs: Russian for "ru", English for the others.</summary>
+    static string[] Texts(Translator label, string english, string russian)
+    {
+        string[] texts = new string[label.Langs.Length];
+        for (int i = 0; i < texts.Length; i++)
+        {
+            texts[i] = label.Langs[i] == "ru" ? russian : english;
+        }
+        return texts;
+    }
+
     static ItemKey[] Key(string key)
     {
         return new[] { new ItemKey(GameType.Free, StoreType.None, key) };
@@ -116,7 +127,7 @@ public static class Scenes
     {
         Translator free = Add<Translator>("FreeText");
         free.gameObject.AddComponent<Text>();
-        free.Text = new[] { "Free", "Бесплатно" };
+        free.Text = Texts(free, "Free", "Бесплатно");
 
         GameObject row = Obj("Row");
         row.AddComponent<RectTransform>();
@@ -157,7 +168,7 @@ public static class Scenes
     {
         Translator title = Add<Translator>("Title");
         title.gameObject.AddComponent<Text>();
-        title.Text = new[] { "Play", "Играть" };
+        title.Text = Texts(title, "Play", "Играть");
         Shop shop = MakeShop(false, null, null);
 
         GameObject preview = Obj("PlayerPreview");
