@@ -224,6 +224,8 @@ public static class Scenes
     {
         GameObject blood = Engine.Asset(Obj("Blood"));
         GameObject hit = Engine.Asset(Obj("HitEffect"));
+        blood.AddComponent<PhotonView>();
+        hit.AddComponent<PhotonView>();
         GameObject playerMP = Engine.Asset(Obj("PlayerMP"));
         playerMP.AddComponent<PhotonView>();
 

@@ -192,7 +192,7 @@ public class MainHealth : MonoBehaviour
         if (InNetwork)
         {
             GameObject TempRagd = PhotonNetwork.Instantiate(Ragdoll.name, tr.position, tr.rotation, 0);
-            TempRagd.GetComponent<PhotonView>().RPC("UpdateCloth", PhotonTargets.Others, ClothSyncer.Cloths);
+            TempRagd.GetComponent<PhotonView>().RPC("UpdateCloth", PhotonTargets.Others, (object)ClothSyncer.Cloths);
             Virtual.DeadSyncer.View.RPC("AddPlayer", PhotonTargets.All, View.owner, LastAttacker, AttackerWeapon);
             // Add score
             object score = 0;

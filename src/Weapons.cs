@@ -50,7 +50,6 @@ public class Weapons : MonoBehaviour
             w.AllFirst.SetActive(false);
             w.AllThird.SetActive(false);
         }
-        curWeapon = WeaponHas[0];
         if (!inNetwork || (inNetwork && View.isMine))
         {
             Virtual.Weapons = this;
@@ -59,6 +58,7 @@ public class Weapons : MonoBehaviour
         {
             WeaponHas = Virtual.Save.GarantedSave.Weapons;
         }
+        curWeapon = WeaponHas[0];
         if (!View.isMine && inNetwork)
         {
             enabled = false;
@@ -320,13 +320,13 @@ public class Weapons : MonoBehaviour
         {
             w.AllThird.SetActive(false);
         }
+        WeaponBase[id].AllThird.SetActive(true);
         foreach (Renderer r in WeaponBase[id].AllThird.GetComponentsInChildren<Renderer>())
         {
             r.gameObject.layer = 0;
         }
         WeaponBase[id].AllThird.layer = 0;
         WeaponBase[id].AllThird.layer = 0;
-        WeaponBase[id].AllThird.SetActive(true);
 
         if (WeaponBase[id].Type == WeaponType.Gun)
         {

@@ -74,8 +74,13 @@ public static class PhotonNetwork
             Debug.LogError("Failed to Instantiate prefab: " + prefabName);
             return null;
         }
+        if (prefab.GetComponentsInChildren<PhotonView>(true).Length == 0)
+        {
+            Debug.LogError("PhotonNetwork.Instantiate() can only instantiate objects with a PhotonView component. This prefab does not have one: " + prefabName);
+            return null;
+        }
         GameObject go = UnityEngine.Object.Instantiate(prefab, position, rotation);
-        foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>())
+        foreach (PhotonView view in go.GetComponentsInChildren<PhotonView>(true))
         {
             view.owner = player;
         }

@@ -98,7 +98,7 @@ namespace UnityEngine
 
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-        public T[] GetComponentsInChildren<T>() => transform.Descendants().SelectMany(t => t.gameObject.components).OfType<T>().ToArray();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.Descendants().Where(t => includeInactive || t == transform || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.components).OfType<T>().ToArray();
 
         public void SetActive(bool value)
         {
@@ -157,7 +157,7 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
-        public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
         public void SendMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver) => gameObject.SendMessage(methodName, options);
     }
