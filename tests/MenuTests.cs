@@ -39,7 +39,7 @@ public class MenuTests : World
 
     string[] Names() => Rows().Select(r => Program.Label(r, "Name")).ToArray();
 
-    static T Part<T>(GameObject row, string name) => row.GetComponentsInChildren<T>().First(c => (c as Component).name == name);
+    static T Part<T>(GameObject row, string name) => row.GetComponentsInChildren<T>(true).First(c => (c as Component).name == name);
 
     static bool On(GameObject row, string name) => Part<Transform>(row, name).gameObject.activeSelf;
 
