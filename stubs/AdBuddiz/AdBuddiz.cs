@@ -14,9 +14,9 @@ public static class AdBuddizRewardedVideoManager
 
 public static class AdBuddizBinding
 {
-    public static string PublisherKey { get; private set; }
-
-    public static void SetAndroidPublisherKey(string key) => PublisherKey = key;
+    public static void SetAndroidPublisherKey(string key)
+    {
+    }
 
     public static void CacheAds()
     {

@@ -52,12 +52,14 @@ public class AndroidInAppPurchaseManager : MonoBehaviour
     public static event Action<BillingResult> ActionRetrieveProducsFinished;
     public static event Action<BillingResult> ActionProductPurchased;
 
-    public List<string> Skus = new List<string>();
     public AndroidInventory Inventory = new AndroidInventory();
 
     internal static void Reset() => ActionBillingSetupFinished = ActionRetrieveProducsFinished = ActionProductPurchased = null;
 
-    public void AddProduct(string SKU) => Skus.Add(SKU);
+    /// <summary>No store here: the product is never found, so nothing is kept.</summary>
+    public void AddProduct(string SKU)
+    {
+    }
 
     public void LoadStore() => ActionBillingSetupFinished?.Invoke(new BillingResult(BillingUnavailable, Unavailable));
 

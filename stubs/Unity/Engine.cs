@@ -40,7 +40,7 @@ namespace UnityEngine
         /// <summary>False once Application.Quit() has ended the play.</summary>
         public static bool Playing { get; internal set; } = true;
 
-        public static int FrameCount { get; private set; }
+        static int FrameCount { get; set; }
 
         /// <summary>Puts the world back to empty: no objects, scenes, timers, keys, prefs or network room.</summary>
         public static void Reset()
