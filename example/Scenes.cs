@@ -259,7 +259,6 @@ public static class Scenes
         Mobile mobile = player.AddComponent<Mobile>();
         PhotonView view = player.AddComponent<PhotonView>();
         ClothSync cloths = player.AddComponent<ClothSync>();
-        cloths.Cloths = Virtual.Save.GarantedSave.Cloths;
         Transform firstCam = Obj("FirstCam", player.transform).transform;
         firstCam.localPosition = new Vector3(0, 1.6f, 0);
 

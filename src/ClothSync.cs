@@ -5,6 +5,11 @@ public class ClothSync : MonoBehaviour
     public string[] Cloths;
     public ClothBase[] Base;
 
+    void Awake()
+    {
+        Cloths = Virtual.Save.GarantedSave.Cloths;
+    }
+
     public ClothBase GetClothBase(string Name)
     {
         foreach (ClothBase item in Base)

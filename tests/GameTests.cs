@@ -325,7 +325,7 @@ public class GameTests : World
         h.View.RPC("MPApplyDamage", All, 100f, false, Other, "Rifle");
         GameObject mine = Tags("Ragdoll").Single(g => g != other);
         Assert.True(h.Main == null && Owner(mine) == Me);
-        Assert.Equal(h.ClothSyncer.Cloths, Assert.Single(Rpc("UpdateCloth", Others)));
+        Assert.Equal(Virtual.Save.GarantedSave.Cloths, Assert.Single(Rpc("UpdateCloth", Others)));
         Assert.Equal("Other [Rifle] Player", Find<DeadSyncer>().Text.text);
         Assert.Equal((1, 1), ((int)Other.customProperties["Kill"], (int)Me.customProperties["Dead"]));
         Run(10.5f);
