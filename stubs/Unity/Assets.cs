@@ -59,7 +59,6 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        public int value;
     }
 
     public struct RaycastHit

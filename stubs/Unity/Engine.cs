@@ -167,7 +167,7 @@ namespace UnityEngine
                 }
             }
             Pass("Update");
-            List<Call> due = invokes.Where(c => c.At <= Time.time).OrderBy(c => c.At).ToList();
+            List<Call> due = invokes.Where(c => c.At <= Time.time + 0.0001f).OrderBy(c => c.At).ToList();
             invokes = invokes.Except(due).ToList();
             foreach (Call c in due)
             {

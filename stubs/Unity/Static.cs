@@ -53,8 +53,6 @@ namespace UnityEngine
         static readonly System.Random random = new System.Random();
 
         public static int Range(int min, int max) => max > min ? random.Next(min, max) : min;
-
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
     }
 
     public static class Debug
@@ -202,7 +200,6 @@ namespace UnityEngine
     public class WWW
     {
         public byte[] bytes { get; }
-        public bool isDone => true;
 
         public WWW(string url)
         {
