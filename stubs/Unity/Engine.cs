@@ -25,6 +25,9 @@ namespace UnityEngine
             public float At;
         }
 
+        // slack for float sums of frame times, when a wait or a timed call falls due
+        const float Allowance = 0.0001f;
+
         static readonly List<GameObject> world = new List<GameObject>();
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -133,7 +136,7 @@ namespace UnityEngine
         /// <summary>Plays frames of deltaTime seconds for the given game time.</summary>
         public static void Run(float seconds, float deltaTime = 0.05f)
         {
-            for (float t = 0; t < seconds - 0.0001f && Playing; t += deltaTime)
+            for (float t = 0; t < seconds - Allowance && Playing; t += deltaTime)
             {
                 Frame(deltaTime);
             }
@@ -167,7 +170,7 @@ namespace UnityEngine
                 }
             }
             Pass("Update");
-            List<Call> due = invokes.Where(c => c.At <= Time.time + 0.0001f).OrderBy(c => c.At).ToList();
+            List<Call> due = invokes.Where(c => c.At <= Time.time + Allowance).OrderBy(c => c.At).ToList();
             invokes = invokes.Except(due).ToList();
             foreach (Call c in due)
             {
@@ -206,7 +209,7 @@ namespace UnityEngine
                 bool ready = r.Wait switch
                 {
                     WaitForEndOfFrame _ => endOfFrame,
-                    WaitForSeconds _ => !endOfFrame && Time.time >= r.Until - 0.0001f,
+                    WaitForSeconds _ => !endOfFrame && Time.time >= r.Until - Allowance,
                     AsyncOperation op => !endOfFrame && op.isDone,
                     _ => !endOfFrame && r.Frame < FrameCount,
                 };
