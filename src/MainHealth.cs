@@ -177,7 +177,6 @@ public class MainHealth : MonoBehaviour
             }
         }
         owner.AddScore((int)DMG);
-        owner.AddScore((int)DMG);
         LastAttacker = owner;
         AttackerWeapon = WeaponName;
         ApplyDamage(DMG, flamethrower);

@@ -33,10 +33,9 @@ public class SaveTOPNG : MonoBehaviour {
     }
     void DoScreenShoot(){
         if (!OnlyScreenshot) {
-            // Covers twice the screen size in each dimension. For example, 1920x1080 gives
-            // 3840x2160.
-            Texture2D tex = new Texture2D (Screen.width * 2, Screen.height * 2);
-            tex.ReadPixels(new Rect (0, 0, Screen.width * 2, Screen.height * 2), 0, 0);
+            // Covers the whole screen, for example 1920x1080.
+            Texture2D tex = new Texture2D (Screen.width, Screen.height);
+            tex.ReadPixels(new Rect (0, 0, Screen.width, Screen.height), 0, 0);
             tex.Apply();
             // Encode texture into PNG 
             byte[] bytes = tex.EncodeToPNG();
@@ -72,7 +71,8 @@ public class SaveTOPNG : MonoBehaviour {
             } else {
                 Name1 = Name;
             }
-
+            // Unity does not create the folder, so it is created here as in the other branch.
+            Directory.CreateDirectory(Application.dataPath + "/The project warfare/Rendered/" + AddFolder + "/");
             if (AddFolder != string.Empty) {
                 // Unity writes this file itself, so no pixel bytes are handled here.
                 Application.CaptureScreenshot(Application.dataPath + "/The project warfare/Rendered/" + AddFolder + "/" + Name1 + ".png");

@@ -79,7 +79,7 @@ public class SpawnThe : MonoBehaviour
             {
                 if (!NoBuffered[Id])
                 {
-                    Network.Instantiate(Spawner, transform.position, transform.rotation, 4);
+                    PhotonNetwork.Instantiate(Spawner.name, transform.position, transform.rotation, 4);
                 }
                 else
                 {
@@ -91,7 +91,7 @@ public class SpawnThe : MonoBehaviour
             else
             {
                 Debug.Log("Не был найден в списке "+Name);
-                Network.Destroy(gameObject);
+                PhotonNetwork.Destroy(gameObject);
             }
         }
         else

@@ -91,7 +91,9 @@ public class TranslatorDropdown : MonoBehaviour {
             // until the system language changes.
             OldLang = CurLang;
         }
-        Invoke("AutoUpdate1", UpdateTime);
+        if (UseAutoUpdate) {
+            Invoke("AutoUpdate1", UpdateTime);
+        }
     }
 }
 /// <summary>

@@ -297,7 +297,7 @@ public class Weapons : MonoBehaviour
             {
                 int MaxAmmo = s.MaxHasAmmo;
                 int InAmmo = s.MaxAmmo;
-                if (MaxAmmo >= howMuch)
+                if (howMuch >= InAmmo - s.AmmoIn)
                 {
                     int Differ = InAmmo - s.AmmoIn;
                     howMuch -= Differ;
@@ -381,7 +381,7 @@ public class Weapons : MonoBehaviour
                                     else
                                     {
                                         items.GetComponent<PhotonView>().RPC("MinusAmmo",
-                                            PhotonTargets.OthersBuffered, d);
+                                            PhotonTargets.AllBuffered, d);
                                     }
                                 }
                                 else
@@ -394,7 +394,7 @@ public class Weapons : MonoBehaviour
                                     else
                                     {
                                         items.GetComponent<PhotonView>().RPC("MinusAmmo",
-                                            PhotonTargets.OthersBuffered, items.Ammo);
+                                            PhotonTargets.AllBuffered, items.Ammo);
                                     }
                                 }
                             }

@@ -158,6 +158,10 @@ public class GameTests : World
         Assert.Equal((30, 20), (r.AmmoIn, r.AmmoHas));
         w.AddWeaponAmmo(110, "Rifle");
         Assert.Equal((30, 120), (r.AmmoIn, r.AmmoHas));
+        w.SetCurWeaponAmmo(4);
+        w.SetCurWeaponHasAmmo(6);
+        w.AddWeaponAmmo(10, "Rifle");
+        Assert.Equal((4, 16), (r.AmmoIn, r.AmmoHas));
     }
 
     [Fact]
@@ -223,7 +227,7 @@ public class GameTests : World
     public void Online()
     {
         Weapons w = Play(true, set: () => Guns("Rifle"));
-        Assert.Equal((54, 30, 30), (w.GetWeapon("Pistol").AmmoHas, Find<ItemInfer>().Ammo, Rpc("MinusAmmo", OthersBuffered)[0]));
+        Assert.Equal((54, 0, 30), (w.GetWeapon("Pistol").AmmoHas, Find<ItemInfer>().Ammo, Rpc("MinusAmmo", AllBuffered)[0]));
         ToAxe(w);
         Assert.True(w == Virtual.Weapons && w.WeaponBase[2].AllThird.layer == 8 && w.curWeapon == "Axe");
         MainHealth target = Target();
@@ -231,7 +235,7 @@ public class GameTests : World
         Key(Mouse0, 1);
         Assert.NotNull(Rpc("StartFire", Others));
         Assert.Equal(new object[] { 25f, false, Me, "Axe" }, Rpc("MPApplyDamage", All));
-        Assert.True(target.Health == 75 && w.Hited.enabled && Me.score == 50 && Owner(Tags("Blood").Single()) == Me);
+        Assert.True(target.Health == 75 && w.Hited.enabled && Me.score == 25 && Owner(Tags("Blood").Single()) == Me);
     }
 
     [Fact]
@@ -316,7 +320,7 @@ public class GameTests : World
         MainHealth h = H;
         h.Armor = 10;
         h.View.RPC("MPApplyDamage", All, 30f, false, Other, "Rifle");
-        Assert.Equal((0f, 80f, 40), (h.Armor, h.Health, Other.score));
+        Assert.Equal((0f, 80f, 20), (h.Armor, h.Health, Other.score));
         h.ApplyDamage(10, true);
         Frame();
         Assert.Equal(true, Rpc("UpdateSyncSick", Others)[0]);
@@ -384,7 +388,7 @@ public class GameTests : World
         Console.SetError(was);
         Assert.True(gone && error.ToString().Contains("Nope"));
         Spawner("Spawn2", "Box", Other);
-        Assert.Null(Owner(Tags("Box").Single()));
+        Assert.Equal(Me, Owner(Tags("Box").Single()));
         Assert.True(Spawner("Spawn2", "Mine", Other) == null && Tags("Mine").Length == 2 && Spawner("Spawn2", "Nope", Other) == null);
         Assert.Equal(new object[] { 1, Other }, Rpc("SpawnOnAll2", All));
         PhotonView v = Spawner();
@@ -454,7 +458,7 @@ public class GameTests : World
         Key(Tab, 0.5f);
         Key(Tab);
         Assert.Equal(new[] { "shot (1).png", "shot (2).png" }, Shots());
-        Assert.Equal((1280, 720), Size("shot (1).png"));
+        Assert.Equal((640, 360), Size("shot (1).png"));
     }
 
     [Fact]
@@ -469,9 +473,10 @@ public class GameTests : World
         (s.OnlyScreenshot, s.AddcurId) = (true, true);
         Key(Tab);
         Assert.Equal((640, 360), Size("a (2).png"));
-        (s.AddFolder, s.OnlyScreenshot, s.RandomID) = ("Sub", false, true);
+        (s.AddFolder, s.RandomID) = ("Sub", true);
         Key(Tab);
-        s.OnlyScreenshot = true;
+        Assert.Single(Shots("Sub"));
+        s.OnlyScreenshot = false;
         Key(Tab);
         Assert.Matches(@"^(a\d{1,3}\.png)+$", string.Concat(Shots("Sub")));
     }

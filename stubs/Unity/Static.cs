@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's static services (Time, Input, Random, Debug, Application, SceneManager, PlayerPrefs, QualitySettings, Screen, Resources, JsonUtility, Network, WWW, yield instructions).
+// Stand-in for the Unity engine's static services (Time, Input, Random, Debug, Application, SceneManager, PlayerPrefs, QualitySettings, Screen, Resources, JsonUtility, WWW, yield instructions).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -97,10 +97,14 @@ namespace UnityEngine
 
         public static void Quit() => Engine.Quit();
 
-        /// <summary>Writes a PNG of the screen, which is blank: there is no renderer.</summary>
+        /// <summary>Writes a PNG of the screen, which is blank: there is no renderer. Like Unity, it creates no folder: where the folder is missing it logs an error and writes nothing.</summary>
         public static void CaptureScreenshot(string filename)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(filename)));
+            if (!Directory.Exists(Path.GetDirectoryName(Path.GetFullPath(filename))))
+            {
+                Debug.LogError("Could not write the screenshot " + filename);
+                return;
+            }
             File.WriteAllBytes(filename, new Texture2D(Screen.width, Screen.height).EncodeToPNG());
         }
     }
@@ -186,14 +190,6 @@ namespace UnityEngine
         public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), options);
 
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
-    }
-
-    /// <summary>Unity's old networking: here it acts on this world.</summary>
-    public static class Network
-    {
-        public static Object Instantiate(Object prefab, Vector3 position, Quaternion rotation, int group) => Object.Instantiate(prefab, position, rotation);
-
-        public static void Destroy(GameObject gameObject) => Object.Destroy(gameObject);
     }
 
     /// <summary>Reads the bytes at a uri (a file here) at once.</summary>
