@@ -32,6 +32,15 @@ public class SaveTOPNG : MonoBehaviour {
         }
     }
     void DoScreenShoot(){
+        // The folder is created before writing because neither File.WriteAllBytes nor
+        // CaptureScreenshot creates it.
+        if (AddFolder != string.Empty) {
+            if (!Directory.Exists(Application.dataPath + "/The project warfare/Rendered/" + AddFolder + "/")) {
+                Directory.CreateDirectory(Application.dataPath + "/The project warfare/Rendered/" + AddFolder + "/");
+            }
+        } else if (!Directory.Exists(Application.dataPath + "/The project warfare/Rendered/")) {
+            Directory.CreateDirectory(Application.dataPath + "/The project warfare/Rendered/");
+        }
         if (!OnlyScreenshot) {
             // Covers the whole screen, for example 1920x1080.
             Texture2D tex = new Texture2D (Screen.width, Screen.height);
@@ -41,14 +50,6 @@ public class SaveTOPNG : MonoBehaviour {
             byte[] bytes = tex.EncodeToPNG();
             // Safe to free here because the PNG already sits in bytes.
             Destroy(tex);
-            // The folder is created before writing because File.WriteAllBytes needs it to exist.
-            if (AddFolder != string.Empty) {
-                if (!Directory.Exists(Application.dataPath + "/The project warfare/Rendered/" + AddFolder + "/")) {
-                    Directory.CreateDirectory(Application.dataPath + "/The project warfare/Rendered/" + AddFolder + "/");
-                }
-            } else if (!Directory.Exists(Application.dataPath + "/The project warfare/Rendered/")) {
-                Directory.CreateDirectory(Application.dataPath + "/The project warfare/Rendered/");
-            }
             if (RandomID) {
                 Name1 = Name + UnityEngine.Random.Range(0, 255);
             } else if (AddcurId) {
@@ -71,8 +72,6 @@ public class SaveTOPNG : MonoBehaviour {
             } else {
                 Name1 = Name;
             }
-            // Unity does not create the folder, so it is created here as in the other branch.
-            Directory.CreateDirectory(Application.dataPath + "/The project warfare/Rendered/" + AddFolder + "/");
             if (AddFolder != string.Empty) {
                 // Unity writes this file itself, so no pixel bytes are handled here.
                 Application.CaptureScreenshot(Application.dataPath + "/The project warfare/Rendered/" + AddFolder + "/" + Name1 + ".png");

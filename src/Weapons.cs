@@ -297,9 +297,9 @@ public class Weapons : MonoBehaviour
             {
                 int MaxAmmo = s.MaxHasAmmo;
                 int InAmmo = s.MaxAmmo;
-                if (howMuch >= InAmmo - s.AmmoIn)
+                int Differ = InAmmo - s.AmmoIn;
+                if (howMuch >= Differ)
                 {
-                    int Differ = InAmmo - s.AmmoIn;
                     howMuch -= Differ;
                     s.AmmoIn = InAmmo;
                 }
