@@ -131,7 +131,7 @@ public class MenuController : MonoBehaviour
     void Start()
     {
         Texture2D t = (Texture2D)Resources.Load(string.Empty + UnityEngine.Random.Range(1, 8));
-        LoadingImage.sprite = Sprite.Create(t, new Rect(0f, 0f, (float)t.width, (float)t.height), Vector2.zero);
+        LoadingImage.sprite = Sprite.Create(t, new Rect(0f, 0f, t.width, t.height), Vector2.zero);
         LoadingImage.color = Color.white;
         Save = Virtual.Save;
         Time.timeScale = 1;
@@ -266,7 +266,7 @@ public class MenuController : MonoBehaviour
 
     public void ChangeMenu(string NewMenu)
     {
-        CurMainMenu m = (CurMainMenu)(int)Enum.Parse(typeof(CurMainMenu), NewMenu);
+        CurMainMenu m = (CurMainMenu)Enum.Parse(typeof(CurMainMenu), NewMenu);
         bool ready = false;
         switch (m)
         {

@@ -438,7 +438,7 @@ public class Shop : MonoBehaviour
 
     public void SetCategory(int Ct)
     {
-        Category Ctd = (Category)(int)Enum.ToObject(typeof(Category), Ct);
+        Category Ctd = (Category)Enum.ToObject(typeof(Category), Ct);
         if (Ctd == Category.Coins)
         {
             SA_Singleton<AndroidInAppPurchaseManager>.Instance.LoadStore();
@@ -539,8 +539,7 @@ public class Shop : MonoBehaviour
                     {
                         ItemReady.Coins.enabled = false;
                         ItemReady.Other.enabled = true;
-                        GoogleProductTemplate Pr = null;
-                        Pr = SA_Singleton<AndroidInAppPurchaseManager>.Instance.Inventory.GetProductDetails(NgameKey);
+                        GoogleProductTemplate Pr = SA_Singleton<AndroidInAppPurchaseManager>.Instance.Inventory.GetProductDetails(NgameKey);
                         if (Pr != null)
                         {
                             ItemReady.Price.text = string.Empty + Pr.Price;

@@ -109,7 +109,7 @@ public class SpawnThe : MonoBehaviour
     [PunRPC]
     void SpawnOnAll2(int id, PhotonPlayer parent)
     {
-        GameObject Spawner = (GameObject)Instantiate(ObjectsBase[id], transform.position, transform.rotation);
+        Instantiate(ObjectsBase[id], transform.position, transform.rotation);
         Debug.Log("Error spawn");
     }
 

@@ -81,8 +81,7 @@ public class TranslatorDropdown : MonoBehaviour {
                 if (Text[i].Lang == CurLang) {
                     if (Show) {
                         // Values is copied into a list because AddOptions takes a List<string>.
-                        List<string> m_DropOptions = new List<string>(Text[i].Values);
-                        Txt.AddOptions(m_DropOptions);
+                        Txt.AddOptions(new List<string>(Text[i].Values));
                     }
                     break;
                 }

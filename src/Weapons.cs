@@ -326,7 +326,6 @@ public class Weapons : MonoBehaviour
             r.gameObject.layer = 0;
         }
         WeaponBase[id].AllThird.layer = 0;
-        WeaponBase[id].AllThird.layer = 0;
 
         if (WeaponBase[id].Type == WeaponType.Gun)
         {
