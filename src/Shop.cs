@@ -119,11 +119,11 @@ public class Shop : MonoBehaviour
     {
         if (!InGame)
         {
-            SetCategory(0);
+            SetCategory((int)Category.Shop);
         }
         else
         {
-            SetCategory(3);
+            SetCategory((int)Category.Ammo);
         }
     }
 
