@@ -12,17 +12,17 @@ public class Respawner : MonoBehaviour {
     private void Start() {
         // Only the owning client runs the countdown online. Offline it always runs.
         if ((View.isMine && Virtual.inNetwork) || !Virtual.inNetwork) {
-            NoUpdate();
+            UpdateTimer();
             // The spawn delay matches RespawnTime. The label shows 10 first and drops by one each
             // second.
             Invoke("SpawnPlayer", 10);
         }
     }
 
-    private void NoUpdate() {
+    private void UpdateTimer() {
         Timer.text = string.Empty + RespawnTime;
         RespawnTime -= 1;
-        Invoke("NoUpdate", 1f);
+        Invoke("UpdateTimer", 1f);
     }
 
     private void SpawnPlayer() {

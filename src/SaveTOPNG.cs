@@ -6,7 +6,7 @@ public class SaveTOPNG : MonoBehaviour {
     public RenderTexture texture;
     public bool screenshot;
     public string Name;
-    private string Name1;
+    private string FileName;
     public int curId = 1;
     public bool RandomID;
     public bool AddcurId;
@@ -51,32 +51,32 @@ public class SaveTOPNG : MonoBehaviour {
             // Safe to free here because the PNG already sits in bytes.
             Destroy(tex);
             if (RandomID) {
-                Name1 = Name + UnityEngine.Random.Range(0, 255);
+                FileName = Name + UnityEngine.Random.Range(0, 255);
             } else if (AddcurId) {
                 // For example, Name "shot" with curId 3 gives "shot (3).png".
-                Name1 = Name + " (" + curId + ")";
+                FileName = Name + " (" + curId + ")";
             } else {
-                Name1 = Name;
+                FileName = Name;
             }
             if (AddFolder != string.Empty) {
-                File.WriteAllBytes(Application.dataPath + "/The project warfare/Rendered/" + AddFolder + "/" + Name1 + ".png", bytes);
+                File.WriteAllBytes(Application.dataPath + "/The project warfare/Rendered/" + AddFolder + "/" + FileName + ".png", bytes);
             } else {
-                File.WriteAllBytes(Application.dataPath + "/The project warfare/Rendered/" + Name1 + ".png", bytes);
+                File.WriteAllBytes(Application.dataPath + "/The project warfare/Rendered/" + FileName + ".png", bytes);
             }
-            Debug.Log(string.Empty + Application.dataPath + "/The project warfare/Rendered/" + AddFolder + "/" + Name1 + ".png");
+            Debug.Log(string.Empty + Application.dataPath + "/The project warfare/Rendered/" + AddFolder + "/" + FileName + ".png");
         } else {
             if (RandomID) {
-                Name1 = Name + UnityEngine.Random.Range(0, 255);
+                FileName = Name + UnityEngine.Random.Range(0, 255);
             } else if (AddcurId) {
-                Name1 = Name + " (" + curId + ")";
+                FileName = Name + " (" + curId + ")";
             } else {
-                Name1 = Name;
+                FileName = Name;
             }
             if (AddFolder != string.Empty) {
                 // Unity writes this file itself, so no pixel bytes are handled here.
-                Application.CaptureScreenshot(Application.dataPath + "/The project warfare/Rendered/" + AddFolder + "/" + Name1 + ".png");
+                Application.CaptureScreenshot(Application.dataPath + "/The project warfare/Rendered/" + AddFolder + "/" + FileName + ".png");
             } else {
-                Application.CaptureScreenshot(Application.dataPath + "/The project warfare/Rendered/" + Name1 + ".png");
+                Application.CaptureScreenshot(Application.dataPath + "/The project warfare/Rendered/" + FileName + ".png");
             }
 
         }

@@ -14,7 +14,7 @@ public class Shop : MonoBehaviour
     public ItemShopReady ItemReady;
     Vector3 h;
 
-    NativeController GC;
+    NativeController Native;
 
     public ShopBuy ReadyBuyKey;
     public ShopBuy ReadyBuyKey2;
@@ -80,9 +80,9 @@ public class Shop : MonoBehaviour
         AdBuddizBinding.SetAndroidPublisherKey("YOUR_ADBUDDIZ_PUBLISHER_KEY");
         Save = FindObjectOfType<SaveLoader>();
         NoSecurity.Init();
-        GC = FindObjectOfType<NativeController>();
+        Native = FindObjectOfType<NativeController>();
         SA_Singleton<AndroidInAppPurchaseManager>.Instance.LoadStore();
-        if (!GC.AllProductsAdded)
+        if (!Native.AllProductsAdded)
         {
             ItemInShop Item;
             string Key = string.Empty;
@@ -104,7 +104,7 @@ public class Shop : MonoBehaviour
                     SA_Singleton<AndroidInAppPurchaseManager>.Instance.AddProduct(Key);
                 }
             }
-            GC.AllProductsAdded = true;
+            Native.AllProductsAdded = true;
         }
 
         AndroidInAppPurchaseManager.ActionProductPurchased += OnProductPurchased;
@@ -454,7 +454,7 @@ public class Shop : MonoBehaviour
             h = ChildHere.sizeDelta;
             h.y = 0;
         }
-        int almost = 0;
+        int itemId = 0;
         int curS = 0;
         RectTransform t;
         Vector3 v = new Vector3(0, 0);
@@ -549,8 +549,8 @@ public class Shop : MonoBehaviour
 
 
                     }
-                    ReadyBuyKey.id = almost;
-                    ReadyBuyKey2.id = almost;
+                    ReadyBuyKey.id = itemId;
+                    ReadyBuyKey2.id = itemId;
                     if (item.BuyKey == ShopBuyKeyType.Buy)
                     {
                         ItemReady.BuyKey.SetActive(true);
@@ -583,7 +583,7 @@ public class Shop : MonoBehaviour
                     curS++;
                 }
             }
-            almost++;
+            itemId++;
         }
         h = ChildHere.sizeDelta;
         if (!InGame)

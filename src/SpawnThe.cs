@@ -4,10 +4,10 @@ public class SpawnThe : MonoBehaviour
 {
     public GameObject[] ObjectsBase;
     public bool[] NoBuffered;
-    bool Start;
+    bool Started;
     void Update()
     {
-        if (!Start)
+        if (!Started)
         {
             Invoke("Death", 5);
         }

@@ -5,7 +5,7 @@ public class Translator : MonoBehaviour {
     public string LastText;
     private string OldLang;
     private Text Txt;
-    private TextMesh Txt2;
+    private TextMesh TxtMesh;
     public GameObject HereText;
     /// <summary>
     /// Text[i] is shown when Lang() returns Langs[i], so the order of Langs must stay in step with
@@ -71,20 +71,20 @@ public class Translator : MonoBehaviour {
         // one updated.
         if (!HereText) {
             Txt = GetComponent<Text>();
-            Txt2 = GetComponent<TextMesh>();
+            TxtMesh = GetComponent<TextMesh>();
         } else {
             Txt = HereText.GetComponent<Text>();
-            Txt2 = HereText.GetComponent<TextMesh>();
+            TxtMesh = HereText.GetComponent<TextMesh>();
         }
-        // AutoUpdate1 re-checks every UpdateTime seconds. AutoUpdate checks only once.
+        // AutoUpdateRepeating re-checks every UpdateTime seconds. AutoUpdate checks only once.
         if (UseAutoUpdate) {
-            AutoUpdate1();
+            AutoUpdateRepeating();
         } else {
             AutoUpdate();
         }
     }
 
-    private void AutoUpdate1() {
+    private void AutoUpdateRepeating() {
         string CurLang = Lang();
         // OldLang starts null, so the first call always applies. Later calls act only when the
         // system language changes.
@@ -95,8 +95,8 @@ public class Translator : MonoBehaviour {
                     if (Show) {
                         if (Txt) {
                             Txt.text = string.Empty + Text[i];
-                        } else if (Txt2) {
-                            Txt2.text = string.Empty + Text[i];
+                        } else if (TxtMesh) {
+                            TxtMesh.text = string.Empty + Text[i];
                         }
                     }
                     LastText = Text[i];
@@ -108,11 +108,11 @@ public class Translator : MonoBehaviour {
             }
         }
         // Reschedules itself, so the check repeats for the life of the object.
-        Invoke("AutoUpdate1", UpdateTime);
+        Invoke("AutoUpdateRepeating", UpdateTime);
     }
 
     /// <summary>
-    /// Same lookup as AutoUpdate1, run once without rescheduling.
+    /// Same lookup as AutoUpdateRepeating, run once without rescheduling.
     /// </summary>
     private void AutoUpdate() {
         string CurLang = Lang();
@@ -122,8 +122,8 @@ public class Translator : MonoBehaviour {
                     if (Show) {
                         if (Txt) {
                             Txt.text = string.Empty + Text[i];
-                        } else if (Txt2) {
-                            Txt2.text = string.Empty + Text[i];
+                        } else if (TxtMesh) {
+                            TxtMesh.text = string.Empty + Text[i];
                         }
                     }
                     LastText = Text[i];

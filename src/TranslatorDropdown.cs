@@ -66,11 +66,11 @@ public class TranslatorDropdown : MonoBehaviour {
     private void Start() {
         if (!HereText) {
             Txt = GetComponent<Dropdown>();
-            AutoUpdate1();
+            AutoUpdate();
         }
     }
 
-    private void AutoUpdate1() {
+    private void AutoUpdate() {
         string CurLang = Lang();
         // OldLang starts null, so the options are filled on the first call.
         if (CurLang != OldLang) {
@@ -91,7 +91,7 @@ public class TranslatorDropdown : MonoBehaviour {
             OldLang = CurLang;
         }
         if (UseAutoUpdate) {
-            Invoke("AutoUpdate1", UpdateTime);
+            Invoke("AutoUpdate", UpdateTime);
         }
     }
 }

@@ -354,46 +354,46 @@ public class Weapons : MonoBehaviour
     {
         Items = GameObject.FindGameObjectsWithTag("Item");
         Vector3 position = tr.position;
-        ItemInfer items = null;
+        ItemInfer item = null;
         if(Items.Length > 0)
         {
             foreach(GameObject go in Items)
             {
-                if(go != null && Distance(go.transform.position - position) < 4)
+                if(go != null && SqrDistance(go.transform.position - position) < 4)
                 {
-                    items = go.GetComponent<ItemInfer>();
+                    item = go.GetComponent<ItemInfer>();
                     for(int i = 0; i < WeaponHas.Length; i++)
                     {
-                        if(items.Name == WeaponHas[i])
+                        if(item.Name == WeaponHas[i])
                         {
                             WeaponClass W = GetWeapon(WeaponHas[i]);
-                            if(items.Ammo > 0 && W.AmmoHas < W.MaxHasAmmo)
+                            if(item.Ammo > 0 && W.AmmoHas < W.MaxHasAmmo)
                             {
                                 int d = W.MaxHasAmmo - W.AmmoHas;
-                                if(d <= items.Ammo)
+                                if(d <= item.Ammo)
                                 {
-                                    AddWeaponHasAmmo(items.Name, d);
+                                    AddWeaponHasAmmo(item.Name, d);
                                     if (!inNetwork)
                                     {
-                                        items.Ammo -= d;
+                                        item.Ammo -= d;
                                     }
                                     else
                                     {
-                                        items.GetComponent<PhotonView>().RPC("MinusAmmo",
+                                        item.GetComponent<PhotonView>().RPC("MinusAmmo",
                                             PhotonTargets.AllBuffered, d);
                                     }
                                 }
                                 else
                                 {
-                                    AddWeaponHasAmmo(items.Name, items.Ammo);
+                                    AddWeaponHasAmmo(item.Name, item.Ammo);
                                     if (!inNetwork)
                                     {
-                                        items.Ammo = 0;
+                                        item.Ammo = 0;
                                     }
                                     else
                                     {
-                                        items.GetComponent<PhotonView>().RPC("MinusAmmo",
-                                            PhotonTargets.AllBuffered, items.Ammo);
+                                        item.GetComponent<PhotonView>().RPC("MinusAmmo",
+                                            PhotonTargets.AllBuffered, item.Ammo);
                                     }
                                 }
                             }
@@ -406,7 +406,7 @@ public class Weapons : MonoBehaviour
         Invoke("AutoScanAmmo", 3.0f);
     }
 
-    float Distance(Vector3 v)
+    float SqrDistance(Vector3 v)
     {
         return v.x * v.x + v.z * v.z;
     }
